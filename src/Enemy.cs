@@ -85,7 +85,6 @@ public class Enemy : MonoBehaviour
 		if (playerHealth.currentHealth > 0) {
 			Debug.Log ("took 1 damage");
 			playerHealth.TakeDamage (attackDamage);
-			Update ();
 		}
 
 
