@@ -27,10 +27,10 @@ if (args is ["HighlightNearestFace", var count])
 	for (int i = 1, n = int.Parse(count); i <= n; i++)
 	{
 		Engine.Frame();
+		if (i % 64 != 0 && i != n) continue;
 		var pb = Object.FindObjectOfType<pb_Object>();
 		var blue = pb.faces.First(f => pb.colors[f.distinctIndices[0]].Equals(Color.blue)).distinctIndices;
-		if (i % 64 == 0 || i == n)
-			Console.WriteLine($"frame {i}: mover at {Object.FindObjectOfType<HighlightNearestFace>().transform.position}, blue face at {pb.transform.TransformPoint((pb.vertices[blue[0]] + pb.vertices[blue[2]]) * 0.5f)}");
+		Console.WriteLine($"frame {i}: mover at {Object.FindObjectOfType<HighlightNearestFace>().transform.position}, blue face at {pb.transform.TransformPoint((pb.vertices[blue[0]] + pb.vertices[blue[2]]) * 0.5f)}");
 	}
 	return;
 }
