@@ -33,6 +33,7 @@ public class Player : MonoBehaviour
     {
         
         currentHealth = playerHealth;
+        points = 0;
     }
     // Use this for initialization
     void Start() {

@@ -29,17 +29,19 @@ public class Spawner : MonoBehaviour
 
     IEnumerator waitSpawner()
     {
-        // The check runs once when the coroutine starts, so no enemies ever spawn unless points
-        // equal PointsToSpawn at that moment.
+        // Wait until points equal PointsToSpawn; Update keeps points current.
+        while (PointsToSpawn != points)
+        {
+            yield return null;
+        }
         if (PointsToSpawn == points)
         {
             yield return new WaitForSeconds(startWait);
 
             while (true)
             {
-                // Random.Range with int arguments excludes the upper bound, so this always picks
-                // index 0.
-                randomEnemy = Random.Range(0, 1);
+                // Random.Range with int arguments excludes the upper bound, so every index can be picked.
+                randomEnemy = Random.Range(0, enemies.Length);
                 Vector3 spawnPosition = new Vector3(Random.Range(-spawnValues.x, spawnValues.x), 1f, Random.Range(-spawnValues.z, spawnValues.z));
 
                 if (this.gameObject != null)

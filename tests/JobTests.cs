@@ -23,7 +23,6 @@ public class JobTests
 	static void Play(int scene)
 	{
 		Scenes.Register();
-		Player.points = 0;
 		typeof(Spawner).GetField("points", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
 		Input.axes.Clear();
 		Input.mouseButtons[0] = false;
@@ -165,7 +164,10 @@ public class JobTests
 	public void Spawn_AfterStartWaitAroundTheSpawner_OnlyAtPointsToSpawn()
 	{
 		Play(1);
-		Run(128);
+		Player.points = 30; // the last game's score
+		Run(1);
+		Engine.Load(1);
+		Run(129);
 		Assert.Equal(0, Enemies());
 		Run(1);
 		var e = One<Enemy>().transform.position;
@@ -174,9 +176,13 @@ public class JobTests
 		Assert.Equal(1, Enemies());
 		Run(129);
 		Assert.InRange(Enemies(), 2, 3);
-		Game();
+		Play(1);
+		One<Spawner>().PointsToSpawn = 10;
 		Run(640);
 		Assert.Equal(0, Enemies());
+		Player.points = 10;
+		Run(130);
+		Assert.Equal(1, Enemies());
 	}
 
 	[Fact]
