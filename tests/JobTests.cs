@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using ProBuilder2.Common;
 using UnityEngine;
 using UnityEngine.AI;
@@ -23,7 +22,6 @@ public class JobTests
 	static void Play(int scene)
 	{
 		Scenes.Register();
-		typeof(Spawner).GetField("points", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
 		Input.axes.Clear();
 		Input.mouseButtons[0] = false;
 		Input.mousePosition = new Vector3(400, 450, 0); // straight ahead of the player
