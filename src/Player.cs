@@ -62,13 +62,13 @@ public class Player : MonoBehaviour
 
         Ray cameraRay = Camera.main.ScreenPointToRay(Input.mousePosition);
         Plane groundPlane = new Plane(Vector3.up, Vector3.zero);
-        float rayLengtg;
+        float rayLength;
 
         // Aim point is where the mouse ray meets the y = 0 ground plane; keeping the player's own
         // y in LookAt keeps it upright.
-        if (groundPlane.Raycast(cameraRay,out rayLengtg))
+        if (groundPlane.Raycast(cameraRay,out rayLength))
         {
-            Vector3 pointToLook = cameraRay.GetPoint(rayLengtg);
+            Vector3 pointToLook = cameraRay.GetPoint(rayLength);
             Debug.DrawLine(cameraRay.origin, pointToLook, Color.blue);
 
             transform.LookAt(new Vector3(pointToLook.x, transform.position.y, pointToLook.z));
@@ -95,10 +95,9 @@ public class Player : MonoBehaviour
     }
 
 
-    public void healthba1r() {
+    public void UpdateHealthBar() {
         // Health ratio scales the bar's width, e.g. 40 of 100 gives an x scale of 0.4.
-        float num1 = currentHealth / maxHealth;
-        healthbar.rectTransform.localScale = new Vector3(num1, 1f, 1f);
+        healthbar.rectTransform.localScale = new Vector3(currentHealth / maxHealth, 1f, 1f);
 
 }
 
@@ -113,7 +112,7 @@ public class Player : MonoBehaviour
             Death();
             }
 
-        healthba1r();
+        UpdateHealthBar();
 
         
 
