@@ -1,7 +1,5 @@
 using ProBuilder2.Common;
-using System.Diagnostics;
 using UnityEngine;
-using Debug = UnityEngine.Debug;
 public class HighlightNearestFace : MonoBehaviour {
 	
     pb_Object target;
@@ -81,7 +79,7 @@ public class HighlightNearestFace : MonoBehaviour {
             cen.z += v[i].z;
         }
 
-        float len = (float)face.distinctIndices.Length;
+        float len = face.distinctIndices.Length;
 
         cen.x /= len;
         cen.y /= len;

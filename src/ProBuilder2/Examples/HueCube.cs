@@ -19,7 +19,7 @@ namespace ProBuilder2.Examples
             Color[] cols = new Color[nFaces];
 
             for(int i = 0; i < nFaces; i++)
-                cols[i] = HSVtoRGB((float)i/(float)nFaces * 360f, 1f, 1f);
+                cols[i] = HSVtoRGB((float)i/nFaces * 360f, 1f, 1f);
 
             Color[] colors = pb.colors;
 
