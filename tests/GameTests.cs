@@ -1,4 +1,4 @@
-// One test a job of jobs.md, through the scenes that example/ builds and the stand-in's loop, then the rules.
+// One test for each thing the game and the examples do, through the scenes that example/ builds and the stand-in's loop, then the rules.
 using System;
 using System.IO;
 using System.Linq;
@@ -9,7 +9,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using Object = UnityEngine.Object;
 
-public class JobTests
+public class GameTests
 {
 	static T One<T>() where T : Object => Object.FindObjectOfType<T>();
 	static bullet[] Bullets() => Object.FindObjectsOfType<bullet>();
